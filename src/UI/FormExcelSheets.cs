@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace PEOfficeAddIn.UI
+{
+    internal partial class FormExcelSheets : Form
+    {
+    }
+}
