@@ -13,7 +13,7 @@ namespace PEOfficeAddIn.Util.Install
             {
                 // IntPtr.Size gives the bitness of this process, not of Windows. A 32-bit process
                 // on 64-bit Windows therefore reports x86.
-                return (IntPtr.Size == 4) ? OsBits.x86 : (IntPtr.Size == 8) ? OsBits.x64 : OsBits.Unknow;
+                return (IntPtr.Size == 4) ? OsBits.X86 : (IntPtr.Size == 8) ? OsBits.X64 : OsBits.Others;
             }
         }
 

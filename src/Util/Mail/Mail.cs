@@ -101,7 +101,7 @@ namespace PEOfficeAddIn.Util.Mail
 
                 var cmd = String.Format("{0} {1}{2}{3} {4}", outLookCommand, recipient,subject, mailBody, fileName);
                 // True means the process was started. It does not mean the mail was sent.
-                Process.Start(emailAppPath, cmd);
+                System.Diagnostics.Process.Start(emailAppPath, cmd);
                 return true;
             }
             catch

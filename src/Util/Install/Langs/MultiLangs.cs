@@ -179,7 +179,7 @@ namespace PEOfficeAddIn.Util.Install.Langs
             try
             {
                 MultiLangType curMultiLang;
-                Dictionary<string, Langs.MultiLangItem> dict = XmlParse(out curMultiLang);
+                Dictionary<string, MultiLangItem> dict = XmlParse(out curMultiLang);
 
                 // Enum.TryParse also accepts numeric text, so a Lang attribute such as "99" parses
                 // to an undefined value. Anything outside 0 to 12 falls back to DEFAULT.

@@ -76,6 +76,17 @@ namespace PEOfficeAddIn.Util.Install.Langs.Helper
 
         }
 
+        /// <summary>
+        /// Excel文件转DataTable: the first table that ExcelToDs reads, or null when it reads none
+        /// </summary>
+        /// <param name="path">文件路径</param>
+        /// <returns></returns>
+        public System.Data.DataTable OpenExcel(string path)
+        {
+            DataSet ds = ExcelToDs(path);
+            return ds.Tables.Count > 0 ? ds.Tables[0] : null;
+        }
+
         public static void Test()
         {
             string localXml = @"F:\Git\PDFelement-Windows\Src\PDFElement\Depends\PEOfficeAddInInstall\Install\MutilLangs.xml";
