@@ -154,6 +154,12 @@ namespace PEOfficeAddIn.Tests
             return (T)form.Controls.Find(name, true).Single();
         }
 
+        public static int WaitForExitAndCode(this System.Diagnostics.Process process)
+        {
+            process.WaitForExit();
+            return process.ExitCode;
+        }
+
         /// <summary>
         /// The lines of a file that a started process writes, once it has written them.
         /// </summary>
