@@ -70,7 +70,7 @@ namespace PEOfficeAddIn.Util.Install
                 string appPath = GetPdfAppPath();
                 if (!string.IsNullOrEmpty(appPath) && File.Exists(appPath))
                 {
-                    return appPath.Substring(0, appPath.LastIndexOf(@"\", StringComparison.Ordinal)).Replace("\"", "");
+                    return appPath.Substring(0, appPath.LastIndexOf("/", StringComparison.Ordinal)).Replace("\"", "");
                 }
             }
             catch (Exception)
@@ -198,7 +198,7 @@ namespace PEOfficeAddIn.Util.Install
             var comDll = Path.Combine(GetPdfSetupPath(),"AddIn\\PEOfficeAddIn.dll");
             var netfxRootPath = @"SOFTWARE\Microsoft\.NETFramework";
             var netfxKey = "InstallRoot";
-            var regasmFile = @"regasm.exe" + (uninstall ? "" : " /u");
+            var regasmFile = @"regasm.exe" + (uninstall ? " /u" : "");
             var netfxKrootFile=Registry.LocalMachine.OpenSubKey(netfxRootPath);
             if (netfxKrootFile != null)
             {
