@@ -16,19 +16,12 @@ namespace PEOfficeAddIn.Tests
     {
         private const string NothingToPrint = "There is nothing to print in the document.";
 
-        private static Connect LoadWord(string document)
-        {
-            var word = new Word.Application();
-            word.Open(document);
-            return Host.Load(word);
-        }
-
         [Fact]
         public void WordPdfGoesBesideTheSourceWithTheCheckedOptionsAndIsShownInExplorer()
         {
             var folder = Host.Fresh();
             var document = Host.Write(folder, "notes.txt", "Heading", "Body text");
-            var connect = LoadWord(document);
+            var connect = Host.LoadWord(document);
             connect.Press(CustomUiIds.CheckBoxConvertDocumentInformationId);
             connect.Press(CustomUiIds.CheckBoxCreateBookmarkId);
             connect.Press(CustomUiIds.CheckBoxSupportPdfa1BStandardId);
@@ -49,18 +42,17 @@ namespace PEOfficeAddIn.Tests
         {
             var folder = Host.Fresh();
             var pdf = Path.Combine(folder, "notes.pdf");
-            var editor = Host.Write(folder, "editor", "#!/bin/sh", "echo \"edit $1\" > " + Path.Combine(folder, "editor.log"));
-            Assert.Equal(0, System.Diagnostics.Process.Start("chmod", "+x " + editor).WaitForExitAndCode());
-            var connect = LoadWord(Host.Write(folder, "notes.txt", "Text"));
+            var editor = Host.Script(folder, "editor");
+            var connect = Host.LoadWord(Host.Write(folder, "notes.txt", "Text"));
             connect.Press(CustomUiIds.CheckBoxViewPdfResultsId);
-            using (var key = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Syromex\PDFelement"))
+            using (var key = Registry.CurrentUser.CreateSubKey(Host.EditorKey))
             {
                 key.SetValue("InstallName", editor);
             }
             try
             {
                 connect.Click(CustomUiIds.ButtonCreatePdfId);
-                Assert.Equal(new[] { "edit " + pdf }, Host.WaitForLines(Path.Combine(folder, "editor.log")));
+                Assert.Equal(new[] { pdf }, Host.WaitForLines(Path.Combine(folder, "editor.log")));
 
                 File.Delete(editor);
                 connect.Click(CustomUiIds.ButtonCreatePdfId);
@@ -68,7 +60,7 @@ namespace PEOfficeAddIn.Tests
             }
             finally
             {
-                Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\Syromex");
+                Registry.CurrentUser.DeleteSubKeyTree(Host.EditorKey);
             }
         }
 
@@ -76,7 +68,7 @@ namespace PEOfficeAddIn.Tests
         public void PromptForFileNameOpensTheSaveDialogAndCancelEndsSilently()
         {
             var folder = Host.Fresh();
-            var connect = LoadWord(Host.Write(folder, "notes.txt", "Text"));
+            var connect = Host.LoadWord(Host.Write(folder, "notes.txt", "Text"));
             connect.Press(CustomUiIds.CheckBoxPromptForFileNameId);
             var dialogs = new List<string>();
 
@@ -187,7 +179,7 @@ namespace PEOfficeAddIn.Tests
             var folder = Host.Fresh();
             Assert.Equal(new[] { NothingToPrint }, Host.Load(new Word.Application()).Click(CustomUiIds.ButtonCreatePdfId));
 
-            var connect = LoadWord(Host.Write(folder, "notes.txt", "Text"));
+            var connect = Host.LoadWord(Host.Write(folder, "notes.txt", "Text"));
             var pdf = Host.Write(folder, "notes.pdf", "old");
             using (new FileStream(pdf, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
             {

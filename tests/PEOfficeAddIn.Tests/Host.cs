@@ -87,6 +87,13 @@ namespace PEOfficeAddIn.Tests
             return connect;
         }
 
+        public static Connect LoadWord(string document)
+        {
+            var word = new Microsoft.Office.Interop.Word.Application();
+            word.Open(document);
+            return Load(word);
+        }
+
         public static void Unload(Connect connect)
         {
             Array custom = new object[0];
@@ -154,10 +161,24 @@ namespace PEOfficeAddIn.Tests
             return (T)form.Controls.Find(name, true).Single();
         }
 
-        public static int WaitForExitAndCode(this System.Diagnostics.Process process)
+        /// <summary>
+        /// A shell script that writes its arguments to name.log beside it.
+        /// </summary>
+        public static string Script(string folder, string name)
         {
-            process.WaitForExit();
-            return process.ExitCode;
+            var script = Write(folder, name, "#!/bin/sh", "echo \"$@\" > " + Path.Combine(folder, name + ".log"));
+            var chmod = System.Diagnostics.Process.Start("chmod", "+x " + script);
+            chmod.WaitForExit();
+            Assert.Equal(0, chmod.ExitCode);
+            return script;
+        }
+
+        /// <summary>
+        /// The add-in's own registry key, under HKCU, that holds the editor's path.
+        /// </summary>
+        public static string EditorKey
+        {
+            get { return (string)typeof(UI.CustomUI).GetField("PERegKeyName", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
         }
 
         /// <summary>

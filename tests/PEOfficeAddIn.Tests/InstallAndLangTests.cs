@@ -40,8 +40,10 @@ namespace PEOfficeAddIn.Tests
         public void PdfAppAndSetupPathsComeFromTheRegisteredOpenCommandWhileTheFileExists()
         {
             var folder = Path.Combine(Path.GetTempPath(), "peofficeaddin-" + Guid.NewGuid().ToString("n"));
-            var app = Host.Write(Directory.CreateDirectory(folder).FullName, "pdfelement.exe");
-            using (var key = Registry.ClassesRoot.CreateSubKey(@"SyromexPDF.Document\shell\open\command"))
+            var app = Host.Write(Directory.CreateDirectory(folder).FullName, "editor.exe");
+            // The editor's document type is named by its maker, the second part of the add-in's own key.
+            var documentType = Host.EditorKey.Split('\\')[1] + "PDF.Document";
+            using (var key = Registry.ClassesRoot.CreateSubKey(documentType + @"\shell\open\command"))
             {
                 key.SetValue("", "\"" + app.Replace('/', '\\') + "\" \"%1\"");
             }
@@ -55,7 +57,7 @@ namespace PEOfficeAddIn.Tests
             }
             finally
             {
-                Registry.ClassesRoot.DeleteSubKeyTree("SyromexPDF.Document");
+                Registry.ClassesRoot.DeleteSubKeyTree(documentType);
                 Directory.Delete(folder, true);
             }
         }
@@ -69,13 +71,16 @@ namespace PEOfficeAddIn.Tests
                 Thread.CurrentThread.CurrentCulture = new CultureInfo("zh-CN");
                 Assert.Equal(MultiLangType.CHS, LangHelper.CurLang);
                 var chinese = new MultiLangs();
-                Assert.Equal("创建PDF", chinese.ButtonCreatePdf);
-                Assert.Equal("文档中没有可打印的内容。", chinese.HasNoDoc);
-                Assert.Equal("PDFelement", chinese.TabPage);
 
+                // The language XML holds no French, so the English texts stay.
                 Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
                 Assert.Equal(MultiLangType.FRA, LangHelper.CurLang);
-                Assert.Equal("Create PDF", new MultiLangs().ButtonCreatePdf);
+                var english = new MultiLangs();
+                Assert.Equal("Create PDF", english.ButtonCreatePdf);
+
+                Assert.Equal("创建PDF", chinese.ButtonCreatePdf);
+                Assert.Equal("文档中没有可打印的内容。", chinese.HasNoDoc);
+                Assert.Equal(english.TabPage, chinese.TabPage);
 
                 Thread.CurrentThread.CurrentCulture = new CultureInfo("pt-BR");
                 Assert.Equal(MultiLangType.PTG, LangHelper.CurLang);

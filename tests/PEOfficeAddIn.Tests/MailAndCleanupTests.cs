@@ -6,7 +6,6 @@ using Microsoft.Win32;
 using PEOfficeAddIn.Util.Install.Langs;
 using PEOfficeAddIn.Util.Process;
 using Xunit;
-using Word = Microsoft.Office.Interop.Word;
 
 namespace PEOfficeAddIn.Tests
 {
@@ -14,19 +13,7 @@ namespace PEOfficeAddIn.Tests
     {
         private static Connect LoadWord(string folder)
         {
-            var word = new Word.Application();
-            word.Open(Host.Write(folder, "notes.txt", "Text"));
-            return Host.Load(word);
-        }
-
-        /// <summary>
-        /// A shell script that writes its arguments to name.log beside it.
-        /// </summary>
-        private static string Script(string folder, string name)
-        {
-            var script = Host.Write(folder, name, "#!/bin/sh", "echo \"$@\" > " + Path.Combine(folder, name + ".log"));
-            Assert.Equal(0, Process.Start("chmod", "+x " + script).WaitForExitAndCode());
-            return script;
+            return Host.LoadWord(Host.Write(folder, "notes.txt", "Text"));
         }
 
         /// <summary>
@@ -94,11 +81,11 @@ namespace PEOfficeAddIn.Tests
             }
             using (var key = Registry.ClassesRoot.CreateSubKey(@"CLSID\{0006F03A-0000-0000-C000-000000000046}\LocalServer32"))
             {
-                key.SetValue("", Script(folder, "outlook.exe"));
+                key.SetValue("", Host.Script(folder, "outlook.exe"));
             }
             using (var key = Registry.ClassesRoot.CreateSubKey(@"mailto\shell\open\command"))
             {
-                key.SetValue("", "\"" + Script(folder, "mailer") + "\" %1");
+                key.SetValue("", "\"" + Host.Script(folder, "mailer") + "\" %1");
             }
             try
             {

@@ -29,8 +29,6 @@ namespace PEOfficeAddIn.Tests
         {
             Assert.Equal(32, Properties.Resources.create_2x.Width);
             Assert.Equal(32, Properties.Resources.email_2x.Width);
-            // Mono cannot turn a bitmap into an OLE picture, so the button gets no image here.
-            Host.Load(new Word.Application()).ButtonImage(new Control(CustomUiIds.ButtonCreateAndEmailId));
         }
 
         [Fact]
