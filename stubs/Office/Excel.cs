@@ -191,7 +191,7 @@ namespace Microsoft.Office.Interop.Excel
 
         public IEnumerator GetEnumerator()
         {
-            return Items.ToList().GetEnumerator();
+            return Items.GetEnumerator();
         }
 
         private Worksheet Find(string name)
