@@ -182,14 +182,22 @@ namespace PEOfficeAddIn.Tests
         }
 
         /// <summary>
+        /// Waits up to ten seconds for what another thread or process does.
+        /// </summary>
+        public static void WaitFor(Func<bool> done)
+        {
+            for (int i = 0; i < 100 && !done(); i++)
+            {
+                Thread.Sleep(100);
+            }
+        }
+
+        /// <summary>
         /// The lines of a file that a started process writes, once it has written them.
         /// </summary>
         public static string[] WaitForLines(string path)
         {
-            for (int i = 0; i < 100 && !(File.Exists(path) && new FileInfo(path).Length > 0); i++)
-            {
-                Thread.Sleep(100);
-            }
+            WaitFor(() => File.Exists(path) && new FileInfo(path).Length > 0);
             Thread.Sleep(100);
             return File.Exists(path) ? File.ReadAllLines(path) : new string[0];
         }

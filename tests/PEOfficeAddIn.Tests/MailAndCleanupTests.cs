@@ -35,8 +35,14 @@ namespace PEOfficeAddIn.Tests
 
         private static bool Alive(int id)
         {
-            var stat = "/proc/" + id + "/stat";
-            return File.Exists(stat) && !File.ReadAllText(stat).Contains(") Z ");
+            try
+            {
+                return !File.ReadAllText("/proc/" + id + "/stat").Contains(") Z ");
+            }
+            catch (IOException)
+            {
+                return false;
+            }
         }
 
         private static void End(params Process[] processes)
@@ -57,10 +63,7 @@ namespace PEOfficeAddIn.Tests
                 Assert.Empty(LoadWord(folder).Click(CustomUiIds.ButtonCreateAndEmailId));
                 var pdf = Path.Combine(folder, "notes.pdf");
                 Assert.Equal(new[] { "show " + pdf }, Host.WaitForLines(Path.Combine(folder, "explorer.log")));
-                for (int i = 0; i < 100 && !Directory.GetFiles(folder, "message-*").Any(); i++)
-                {
-                    System.Threading.Thread.Sleep(100);
-                }
+                Host.WaitFor(() => Directory.GetFiles(folder, "message-*").Any());
                 Assert.Contains("Attachment: " + pdf, Host.WaitForLines(Directory.GetFiles(folder, "message-*").Single()));
             }
             finally
