@@ -281,6 +281,7 @@ namespace PEOfficeAddIn.UI
                     }
                 }
                 p.Start();
+                p.Dispose();
             }
         }
         private static string GetPEPath()
@@ -290,7 +291,9 @@ namespace PEOfficeAddIn.UI
             {
                 // GetValue with a default never returns null here, so ToString cannot throw. A
                 // missing value yields an empty string, which fails File.Exists in OpenPDF.
-                return pdfKey.GetValue("InstallName", "").ToString();
+                var installName = pdfKey.GetValue("InstallName", "").ToString();
+                pdfKey.Close();
+                return installName;
             }
             return "";
         }
@@ -300,7 +303,7 @@ namespace PEOfficeAddIn.UI
             if (File.Exists(filepath) || Directory.Exists(filepath))
             {
                 // /select opens the parent folder and highlights the file rather than opening it.
-                Process.Start("explorer.exe", "/select,\"" + filepath + "\"");
+                Process.Start("explorer.exe", "/select,\"" + filepath + "\"")?.Dispose();
             }
         }
 

@@ -56,6 +56,7 @@ namespace PEOfficeAddIn.UI
             }else if (Util.StateConfig.Instance.Excel.Sheets == Util.SheetType.Sheets) {
                 rbnSheets.Checked = true;
             }
+            rbnWorkbook_Click(this, EventArgs.Empty);
         }
 
         private void InitMultiLang()
@@ -263,6 +264,7 @@ namespace PEOfficeAddIn.UI
             {
                 rbnSheets.Checked = true;
             }
+            rbnWorkbook_Click(this, EventArgs.Empty);
         }
 
         private void btnConver_Click(object sender, EventArgs e)

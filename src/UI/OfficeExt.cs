@@ -166,16 +166,18 @@ namespace PEOfficeAddIn.UI
                 return false;
             }
 
+            Excel.Application excelApplication = null;
+            string tempName = null, filenameOld = null;
             try
             {
                 string oldName = oldWorkbook.FullName;
                 // The temporary name keeps the workbook's own extension, e.g. "tmp12.tmp.xlsx", so
                 // Excel opens it in the right format.
-                string filenameOld = Path.GetTempFileName() + Path.GetExtension(oldName);
+                tempName = Path.GetTempFileName();
+                filenameOld = tempName + Path.GetExtension(oldName);
                 oldWorkbook.SaveCopyAs(filenameOld);
 
-                // The copy is already saved at this point; on this early return the temporary file
-                // is left on disk.
+                // The copy is already saved at this point; the finally block removes it.
                 if (sheets == null || sheets.Length == 0)
                 {
                     CustomUI.MsgShow(MessageType.blankDoc);
@@ -184,7 +186,7 @@ namespace PEOfficeAddIn.UI
 
                 // Starts a new, separate Excel process by its COM class id instead of reusing the
                 // user's instance.
-                Excel.Application excelApplication = (Excel.Application)System.Activator.CreateInstance(System.Type.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+                excelApplication = (Excel.Application)System.Activator.CreateInstance(System.Type.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
                 Excel.Workbooks excelWorkbookList = excelApplication.Workbooks;
                 object Missing = Type.Missing;
                 var workbook = excelWorkbookList.Open(filenameOld, Missing, Missing, Missing, Missing, Missing, Missing, Missing, Missing, Missing, Missing, Missing, Missing, Missing, Missing);
@@ -247,6 +249,16 @@ namespace PEOfficeAddIn.UI
             catch (Exception)
             {
             }
+            finally
+            {
+                QuitExcel(excelApplication);
+                // Both the empty file that GetTempFileName made and the copy beside it go.
+                if (tempName != null)
+                {
+                    File.Delete(tempName);
+                    File.Delete(filenameOld);
+                }
+            }
             return false;
         }
 
@@ -259,6 +271,7 @@ namespace PEOfficeAddIn.UI
             if (oldWorkbook == null || string.IsNullOrEmpty(filename))
                 return false;
 
+            Excel.Application excelApplication = null;
             try
             {
                 oldWorkbook.SaveCopyAs(filename);
@@ -268,7 +281,7 @@ namespace PEOfficeAddIn.UI
                     return true;
                 }
 
-                Excel.Application excelApplication = (Excel.Application)System.Activator.CreateInstance(System.Type.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+                excelApplication = (Excel.Application)System.Activator.CreateInstance(System.Type.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
                 Excel.Workbooks excelWorkbookList = excelApplication.Workbooks;
                 object Missing = Type.Missing;
                 var workbook = excelWorkbookList.Open(filename, Missing, Missing, Missing, Missing, Missing, Missing, Missing, Missing, Missing, Missing, Missing, Missing, Missing, Missing);
@@ -307,6 +320,10 @@ namespace PEOfficeAddIn.UI
             {
                 return false;
             }
+            finally
+            {
+                QuitExcel(excelApplication);
+            }
         }
 
         /// <summary>
@@ -321,6 +338,7 @@ namespace PEOfficeAddIn.UI
                 return false;
             }
 
+            Excel.Application excelApplication = null;
             try
             {
                 oldWorkbook.SaveCopyAs(filename);
@@ -330,7 +348,7 @@ namespace PEOfficeAddIn.UI
                     return true;
                 }
 
-                Excel.Application excelApplication = (Excel.Application)System.Activator.CreateInstance(System.Type.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+                excelApplication = (Excel.Application)System.Activator.CreateInstance(System.Type.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
                 Excel.Workbooks excelWorkbookList = excelApplication.Workbooks;
                 object Missing = Type.Missing;
                 var workbook = excelWorkbookList.Open(filename, Missing, Missing, Missing, Missing, Missing, Missing, Missing, Missing, Missing, Missing, Missing, Missing, Missing, Missing);
@@ -360,9 +378,8 @@ namespace PEOfficeAddIn.UI
                 workbook.Save();
 
 
-                // The PDF name swaps ".xlsx" for ".pdf"; a filename with another extension would
-                // leave the name unchanged and make the export target the copy's own path.
-                string outPdf = filename.Replace(".xlsx", ".pdf");
+                // The PDF name swaps the copy's extension for ".pdf", so it never is the copy's own path.
+                string outPdf = Path.ChangeExtension(filename, ".pdf");
 
                 // 开始导出
                 workbook.ExportAsFixedFormat(XlFixedFormatType.xlTypePDF, outPdf,
@@ -381,7 +398,24 @@ namespace PEOfficeAddIn.UI
             catch (Exception)
             {
             }
+            finally
+            {
+                QuitExcel(excelApplication);
+            }
             return false;
+        }
+
+        /// <summary>
+        /// Quits an Excel that an export started, without prompts, so its unsaved copy is closed
+        /// and no hidden process stays behind.
+        /// </summary>
+        private static void QuitExcel(Excel.Application excelApplication)
+        {
+            if (excelApplication != null)
+            {
+                excelApplication.DisplayAlerts = false;
+                excelApplication.Quit();
+            }
         }
 
         #region 选择和获取当前excel工作表 sheet
@@ -425,9 +459,8 @@ namespace PEOfficeAddIn.UI
                 List<string> sheetNameLst = new List<string>();
                 List<int> idxLst = new List<int>();
 
-                // Casting every selected sheet to Worksheet throws for a selected chart sheet,
-                // which makes the method return false.
-                foreach (Worksheet sheet in workbook.Application.ActiveWindow.SelectedSheets)
+                // Only worksheets are taken; a selected chart sheet is skipped.
+                foreach (Worksheet sheet in workbook.Application.ActiveWindow.SelectedSheets.OfType<Worksheet>())
                 {
                     sheetNameLst.Add(sheet.Name);
                 }
@@ -465,7 +498,7 @@ namespace PEOfficeAddIn.UI
 
                 List<string> sheetNameLst = new List<string>();
 
-                foreach (Worksheet sheet in workbook.Sheets)
+                foreach (Worksheet sheet in workbook.Sheets.OfType<Worksheet>())
                 {
                     if (onlyVisibleSheets && sheet.Visible != XlSheetVisibility.xlSheetVisible)
                         continue;

@@ -1,4 +1,4 @@
-// Stand-in for Excel's interop types (Microsoft.Office.Interop.Excel): a workbook is a plain text file, one sheet per line, Name[;Pages[;hidden]].
+// Stand-in for Excel's interop types (Microsoft.Office.Interop.Excel): a workbook is a plain text file, one sheet per line, Name[;Pages[;hidden|chart]].
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -34,6 +34,14 @@ namespace Microsoft.Office.Interop.Excel
         public Window ActiveWindow { get { return ActiveWorkbook?.Window; } }
 
         public bool DisplayAlerts { get; set; } = true;
+
+        /// <summary>
+        /// Closes the open workbook without saving it.
+        /// </summary>
+        public void Quit()
+        {
+            Workbooks.Close();
+        }
     }
 
     /// <summary>
@@ -79,14 +87,14 @@ namespace Microsoft.Office.Interop.Excel
     /// </summary>
     public class Workbook
     {
-        private readonly List<Worksheet> _items;
+        private readonly List<Sheet> _items;
 
         internal Workbook(Application application, string fileName)
         {
             Application = application;
             FullName = Path.GetFullPath(fileName);
-            _items = new List<Worksheet>();
-            _items.AddRange(File.ReadAllLines(FullName).Where(line => line.Trim().Length > 0).Select(line => new Worksheet(_items, line)));
+            _items = new List<Sheet>();
+            _items.AddRange(File.ReadAllLines(FullName).Where(line => line.Trim().Length > 0).Select(line => line.Split(';').Last().Trim() == "chart" ? (Sheet)new Chart(_items, line) : new Worksheet(_items, line)));
             Sheets = new Sheets(this, _items);
             Window = new Window { SelectedSheets = new Sheets(this, _items.Take(1).ToList()) };
         }
@@ -152,9 +160,9 @@ namespace Microsoft.Office.Interop.Excel
     public class Sheets : IEnumerable
     {
         private readonly Workbook _workbook;
-        internal readonly List<Worksheet> Items;
+        internal readonly List<Sheet> Items;
 
-        internal Sheets(Workbook workbook, List<Worksheet> items)
+        internal Sheets(Workbook workbook, List<Sheet> items)
         {
             _workbook = workbook;
             Items = items;
@@ -194,7 +202,7 @@ namespace Microsoft.Office.Interop.Excel
             return Items.GetEnumerator();
         }
 
-        private Worksheet Find(string name)
+        private Sheet Find(string name)
         {
             var sheet = Items.FirstOrDefault(item => item.Name == name);
             if (sheet == null)
@@ -208,11 +216,11 @@ namespace Microsoft.Office.Interop.Excel
     /// <summary>
     /// One sheet: a name, a page count and whether it is shown.
     /// </summary>
-    public class Worksheet
+    public abstract class Sheet
     {
-        private readonly List<Worksheet> _sheets;
+        private readonly List<Sheet> _sheets;
 
-        internal Worksheet(List<Worksheet> sheets, string line)
+        internal Sheet(List<Sheet> sheets, string line)
         {
             _sheets = sheets;
             var parts = line.Split(';');
@@ -232,9 +240,9 @@ namespace Microsoft.Office.Interop.Excel
         /// </summary>
         public void Move(object Before, object After)
         {
-            var before = Before as Worksheet;
+            var before = Before as Sheet;
             _sheets.Remove(this);
-            _sheets.Insert(before != null ? _sheets.IndexOf(before) : _sheets.IndexOf((Worksheet)After) + 1, this);
+            _sheets.Insert(before != null ? _sheets.IndexOf(before) : _sheets.IndexOf((Sheet)After) + 1, this);
         }
 
         public void Delete()
@@ -242,9 +250,31 @@ namespace Microsoft.Office.Interop.Excel
             _sheets.Remove(this);
         }
 
-        internal string ToLine()
+        internal virtual string ToLine()
         {
             return Name + ";" + PageSetup.Pages.Count + (Visible == XlSheetVisibility.xlSheetHidden ? ";hidden" : "");
+        }
+    }
+
+    public class Worksheet : Sheet
+    {
+        internal Worksheet(List<Sheet> sheets, string line) : base(sheets, line)
+        {
+        }
+    }
+
+    /// <summary>
+    /// A chart sheet; it is no worksheet.
+    /// </summary>
+    public class Chart : Sheet
+    {
+        internal Chart(List<Sheet> sheets, string line) : base(sheets, line)
+        {
+        }
+
+        internal override string ToLine()
+        {
+            return base.ToLine() + ";chart";
         }
     }
 

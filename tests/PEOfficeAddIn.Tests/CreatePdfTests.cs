@@ -109,32 +109,44 @@ namespace PEOfficeAddIn.Tests
         {
             var folder = Host.Fresh();
             var excel = new Excel.Application();
-            var book = Host.Write(folder, "book.txt", "Summary", "Data;2", "Secret;1;hidden", "Chart");
-            excel.Workbooks.Open(book);
+            var book = Host.Write(folder, "book.txt", "Summary", "Data;2", "Secret;1;hidden", "Graph;1;chart", "Chart");
+            var workbook = excel.Workbooks.Open(book);
+            ((Excel.Sheets)workbook.Sheets[new[] { "Graph", "Chart" }]).Select();
             var connect = Host.Load(excel);
             var shown = new List<string>();
+            var pdfLists = new List<string>();
+            var listsEnabled = new List<bool>();
 
-            // Sheet(s) is picked, then the dialog is cancelled: the choice is kept, nothing is exported.
+            // The dialog opens on Entire Workbook, which lists every worksheet for the PDF; Selection
+            // lists the selected worksheet. Sheet(s) is picked, then the dialog is cancelled: the
+            // choice is kept, nothing is exported.
             Assert.Empty(connect.Click(CustomUiIds.ButtonCreatePdfId, form =>
             {
                 shown.AddRange(form.Find<ListBox>("listBoxExcel").Items.Cast<string>());
+                pdfLists.Add(string.Join(",", form.Find<ListBox>("listBoxPdf").Items.Cast<string>()));
+                listsEnabled.Add(form.Find<GroupBox>("groupBoxExcel").Enabled);
+                form.Find<RadioButton>("rbnSelection").PerformClick();
+                pdfLists.Add(string.Join(",", form.Find<ListBox>("listBoxPdf").Items.Cast<string>()));
                 form.Find<RadioButton>("rbnSheets").PerformClick();
                 form.Find<Button>("btnCancel").PerformClick();
             }));
             Assert.Equal(new[] { "Summary", "Data", "Chart" }, shown);
             Assert.False(File.Exists(Path.Combine(folder, "book.pdf")));
 
-            // The next dialog opens on Sheet(s); Entire Workbook is picked and converted.
+            // The next dialog opens on Sheet(s), with its lists in use; Entire Workbook is picked and converted.
             var wasSheets = false;
             Assert.Empty(connect.Click(CustomUiIds.ButtonCreatePdfId, form =>
             {
                 wasSheets = form.Find<RadioButton>("rbnSheets").Checked;
+                listsEnabled.Add(form.Find<GroupBox>("groupBoxExcel").Enabled);
                 form.Find<RadioButton>("rbnWorkbook").PerformClick();
                 form.Find<Button>("btnConver").PerformClick();
             }));
             Assert.True(wasSheets);
-            Assert.Equal(new[] { "Source: " + book, "Page 1: Summary 1/1", "Page 2: Data 1/2", "Page 3: Data 2/2", "Page 4: Chart 1/1" },
-                File.ReadAllLines(Path.Combine(folder, "book.pdf")).Take(5));
+            Assert.Equal(new[] { "Summary,Data,Chart", "Chart" }, pdfLists);
+            Assert.Equal(new[] { false, true }, listsEnabled);
+            Assert.Equal(new[] { "Source: " + book, "Page 1: Summary 1/1", "Page 2: Data 1/2", "Page 3: Data 2/2", "Page 4: Graph 1/1", "Page 5: Chart 1/1" },
+                File.ReadAllLines(Path.Combine(folder, "book.pdf")).Take(6));
             Host.Unload(connect);
             Assert.Contains("<RadioButton Control=\"Sheets\" Value=\"Workbook\" />", File.ReadAllText(Host.OptionsFile));
         }

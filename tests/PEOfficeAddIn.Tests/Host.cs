@@ -166,8 +166,9 @@ namespace PEOfficeAddIn.Tests
         /// </summary>
         public static string Script(string folder, string name)
         {
-            var script = Write(folder, name, "#!/bin/sh", "echo \"$@\" > " + Path.Combine(folder, name + ".log"));
-            var chmod = System.Diagnostics.Process.Start("chmod", "+x " + script);
+            Directory.CreateDirectory(folder);
+            var script = Write(folder, name, "#!/bin/sh", "echo \"$@\" > \"" + Path.Combine(folder, name + ".log") + "\"");
+            var chmod = System.Diagnostics.Process.Start("chmod", "+x \"" + script + "\"");
             chmod.WaitForExit();
             Assert.Equal(0, chmod.ExitCode);
             return script;

@@ -77,6 +77,7 @@ namespace PEOfficeAddIn.Tests
         {
             var folder = Host.Fresh();
             var pdf = Path.Combine(folder, "notes.pdf");
+            var mailClient = Path.Combine(folder, "mail client");
             var connect = LoadWord(folder);
             using (var key = Registry.ClassesRoot.CreateSubKey(@"Outlook.Application\CLSID"))
             {
@@ -88,7 +89,7 @@ namespace PEOfficeAddIn.Tests
             }
             using (var key = Registry.ClassesRoot.CreateSubKey(@"mailto\shell\open\command"))
             {
-                key.SetValue("", "\"" + Host.Script(folder, "mailer") + "\" %1");
+                key.SetValue("", "\"" + Host.Script(mailClient, "mailer") + "\" %1");
             }
             try
             {
@@ -97,7 +98,7 @@ namespace PEOfficeAddIn.Tests
 
                 Registry.ClassesRoot.DeleteSubKeyTree("Outlook.Application");
                 connect.Click(CustomUiIds.ButtonCreateAndEmailId);
-                Assert.Equal(new[] { "/a " + pdf }, Host.WaitForLines(Path.Combine(folder, "mailer.log")));
+                Assert.Equal(new[] { "/a " + pdf }, Host.WaitForLines(Path.Combine(mailClient, "mailer.log")));
             }
             finally
             {

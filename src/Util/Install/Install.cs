@@ -256,6 +256,7 @@ namespace PEOfficeAddIn.Util.Install
                 {
                     Registry.LocalMachine.DeleteSubKeyTree(path);
                 }
+                regKey.Close();
                 
             }
         }

@@ -93,6 +93,7 @@ namespace PEOfficeAddIn.Util.Install
                                     }
                                 }
                             }
+                            regInstall.Close();
                         }
                     }
                     if (results.Count < 1)

@@ -151,11 +151,13 @@ namespace PEOfficeAddIn.Util.Mail
                     return "";
                 }
                 var value = _outLookreg.GetValue("");
+                _outLookreg.Close();
                 if (value != null && !string.IsNullOrEmpty(value.ToString()))
                 {
-                    // Keeps the text before the first space with quotes removed, so
-                    // "C:\Mail\m.exe" %1 gives C:\Mail\m.exe.
-                    return value.ToString().Split(' ')[0].Replace("\"", "");
+                    // Keeps the quoted program, or else the text before the first space, so
+                    // "C:\Mail Client\m.exe" %1 gives C:\Mail Client\m.exe.
+                    var command = value.ToString();
+                    return command.StartsWith("\"") ? command.Substring(1).Split('"')[0] : command.Split(' ')[0].Replace("\"", "");
                 }
                 return "";
             }

@@ -48,7 +48,14 @@ namespace PEOfficeAddIn.Util.Process
                         if ((str.Contains("excel.exe") || str.Contains("winword.exe") || str.Contains("powerpnt.exe")) && 
                             str.EndsWith("/automation -Embedding".ToLower()))
                         {
-                            AllProccesses[i].Kill();
+                            // One process that cannot be ended does not stop the others.
+                            try
+                            {
+                                AllProccesses[i].Kill();
+                            }
+                            catch (Exception)
+                            {
+                            }
                         }
                     }
                 }
@@ -77,6 +84,13 @@ namespace PEOfficeAddIn.Util.Process
                 process.Kill();
             }
             catch (ArgumentException)
+            {
+            }
+            // The process ended meanwhile, or may not be ended; the rest of the tree goes on.
+            catch (InvalidOperationException)
+            {
+            }
+            catch (System.ComponentModel.Win32Exception)
             {
             }
         }
