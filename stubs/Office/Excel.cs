@@ -94,7 +94,7 @@ namespace Microsoft.Office.Interop.Excel
             Application = application;
             FullName = Path.GetFullPath(fileName);
             _items = new List<Sheet>();
-            _items.AddRange(File.ReadAllLines(FullName).Where(line => line.Trim().Length > 0).Select(line => line.Split(';').Last().Trim() == "chart" ? (Sheet)new Chart(_items, line) : new Worksheet(_items, line)));
+            _items.AddRange(File.ReadAllLines(FullName).Where(line => line.Trim().Length > 0).Select(line => line.Split(';').ElementAtOrDefault(2)?.Trim() == "chart" ? (Sheet)new Chart(_items, line) : new Worksheet(_items, line)));
             Sheets = new Sheets(this, _items);
             Window = new Window { SelectedSheets = new Sheets(this, _items.Take(1).ToList()) };
         }
