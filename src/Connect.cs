@@ -32,7 +32,7 @@ namespace PEOfficeAddIn
         /// <summary>
         /// Helper process started elsewhere; it is killed and cleared when the add-in disconnects.
         /// </summary>
-        internal static System.Diagnostics.Process OpenfileFProcess = null;
+        internal static System.Diagnostics.Process OpenFileProcess = null;
         /// <summary>
         /// Constructor with no parameter
         /// </summary>
@@ -84,15 +84,15 @@ namespace PEOfficeAddIn
                 this._app = null;
                 //save property value and resource
                 StateConfig.Instance.Save();
-                // Ends leftover automation Excel processes when the add-in unloads.
-                ProcessesKiller.FindAndKillAutoExcelProcess();
+                // Ends leftover automation Office processes when the add-in unloads.
+                ProcessesKiller.FindAndKillAutoOfficeProcess();
 
-                if (OpenfileFProcess != null)
+                if (OpenFileProcess != null)
                 {
                     // Kill throws if the process has already exited; the catch below then leaves
                     // the field set.
-                    OpenfileFProcess.Kill();
-                    OpenfileFProcess = null;
+                    OpenFileProcess.Kill();
+                    OpenFileProcess = null;
                 }
             }
             catch (Exception e)

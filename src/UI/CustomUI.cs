@@ -309,19 +309,19 @@ namespace PEOfficeAddIn.UI
 
         public static void Checkbox_onAction(IRibbonControl control, bool pressed)
         {
-            // wa is the per-program option set, so each program keeps its own checkbox states.
-            StateCollection wa;
+            // state is the per-program option set, so each program keeps its own checkbox states.
+            StateCollection state;
             if (_appType == AppType.Word)
             {
-                wa = StateConfig.Instance.Word;
+                state = StateConfig.Instance.Word;
             }
             else if (_appType == AppType.Excel)
             {
-                wa = StateConfig.Instance.Excel;
+                state = StateConfig.Instance.Excel;
             }
             else if (_appType == AppType.Ppt)
             {
-                wa = StateConfig.Instance.Ppt;
+                state = StateConfig.Instance.Ppt;
             }
             else
             {
@@ -330,36 +330,36 @@ namespace PEOfficeAddIn.UI
 
             if (control.Id.Equals(CustomUiIds.CheckBoxViewPdfResultsId))
             {
-                wa.ViewPdfResult = pressed;
+                state.ViewPdfResult = pressed;
             }
 
             if (control.Id.Equals(CustomUiIds.CheckBoxPromptForFileNameId))
             {
-                wa.Prompt4FileName = pressed;
+                state.Prompt4FileName = pressed;
             }
 
             if (control.Id.Equals(CustomUiIds.CheckBoxConvertDocumentInformationId))
             {
-                wa.ConvertDocInfo = pressed;
+                state.ConvertDocInfo = pressed;
             }
             if (control.Id.Equals(CustomUiIds.CheckBoxSupportPdfa1BStandardId))
             {
-                wa.SupportPdfa1BStandard = pressed;
+                state.SupportPdfa1BStandard = pressed;
             }
             if (control.Id.Equals(CustomUiIds.CheckBoxCreateBookmarkId))
             {
-                wa.CreateBookmark = pressed;
+                state.CreateBookmark = pressed;
             }
             // The option set is assigned back for Word and PowerPoint but not for Excel. Whether
             // the Excel change persists depends on StateCollection being a reference type or on
             // StateConfig saving inside the setter.
             if (_appType == AppType.Word)
             {
-                StateConfig.Instance.Word = wa;
+                StateConfig.Instance.Word = state;
             }
             else if (_appType == AppType.Ppt)
             {
-                StateConfig.Instance.Ppt = wa;
+                StateConfig.Instance.Ppt = state;
             }
         }
 
@@ -367,18 +367,18 @@ namespace PEOfficeAddIn.UI
 
         public static bool Checkbox_getPressed(IRibbonControl control)
         {
-            StateCollection wa;
+            StateCollection state;
             if (_appType == AppType.Word)
             {
-                wa = StateConfig.Instance.Word;
+                state = StateConfig.Instance.Word;
             }
             else if (_appType == AppType.Excel)
             {
-                wa = StateConfig.Instance.Excel;
+                state = StateConfig.Instance.Excel;
             }
             else if (_appType == AppType.Ppt)
             {
-                wa = StateConfig.Instance.Ppt;
+                state = StateConfig.Instance.Ppt;
             }
             else
             {
@@ -391,25 +391,25 @@ namespace PEOfficeAddIn.UI
             {
                 if (control.Id.Equals(CustomUiIds.CheckBoxViewPdfResultsId))
                 {
-                    return wa.ViewPdfResult;
+                    return state.ViewPdfResult;
                 }
 
                 if (control.Id.Equals(CustomUiIds.CheckBoxPromptForFileNameId))
                 {
-                    return wa.Prompt4FileName;
+                    return state.Prompt4FileName;
                 }
 
                 if (control.Id.Equals(CustomUiIds.CheckBoxConvertDocumentInformationId))
                 {
-                    return wa.ConvertDocInfo;
+                    return state.ConvertDocInfo;
                 }
                 if (control.Id.Equals(CustomUiIds.CheckBoxSupportPdfa1BStandardId))
                 {
-                    return wa.SupportPdfa1BStandard;
+                    return state.SupportPdfa1BStandard;
                 }
                 if (control.Id.Equals(CustomUiIds.CheckBoxCreateBookmarkId))
                 {
-                    return wa.CreateBookmark;
+                    return state.CreateBookmark;
                 }
             }
             catch (Exception)
@@ -470,16 +470,16 @@ namespace PEOfficeAddIn.UI
             {
                 //1.设置预设文件名和保存类型
                 var pureFileName = System.IO.Path.GetFileName(fileName);
-                var ftype = System.IO.Path.GetDirectoryName(fileName);
+                var dirName = System.IO.Path.GetDirectoryName(fileName);
                 if (!string.IsNullOrEmpty(pureFileName))
                 {
                     dialog.FileName = System.IO.Path.ChangeExtension(pureFileName, PdfExt); ;
                 }
                 // An unsaved document has no folder in FullName, so InitialDirectory is left unset
                 // and RestoreDirectory decides where the dialog starts.
-                if (!string.IsNullOrEmpty(ftype) && Directory.Exists(ftype))
+                if (!string.IsNullOrEmpty(dirName) && Directory.Exists(dirName))
                 {
-                    dialog.InitialDirectory = ftype;
+                    dialog.InitialDirectory = dirName;
                 }
             }
             var dialgResult = dialog.ShowDialog();
@@ -583,7 +583,7 @@ namespace PEOfficeAddIn.UI
                 t1.Abort();
             }
             // This always runs after the launch attempt, whether or not the worker finished.
-            ProcessesKiller.FindAndKillAutoExcelProcess();
+            ProcessesKiller.FindAndKillAutoOfficeProcess();
         }
 
         static void RunMethon()

@@ -85,21 +85,21 @@ namespace PEOfficeAddIn.UI
                 string oldName = workbook.FullName;
 
                 // 当前表索引
-                var sheetName = (workbook.Application.ActiveSheet as Worksheet) ?? (workbook.Sheets[1] as Worksheet);
-                if (sheetName == null) { return false; }
-                string curIdx = (sheetName as Worksheet).Name;
+                var activeSheet = (workbook.Application.ActiveSheet as Worksheet) ?? (workbook.Sheets[1] as Worksheet);
+                if (activeSheet == null) { return false; }
+                string activeSheetName = activeSheet.Name;
 
                 // 查找页
-                string[] Sheets, selecteds;
+                string[] sheets, selecteds;
                 int[] selectedIdxs;
-                OfficeExt.GetAllSheets(workbook, out Sheets, true);
+                OfficeExt.GetAllSheets(workbook, out sheets, true);
                 OfficeExt.GetSelectedSheets(workbook, out selecteds, out selectedIdxs);
                 // When nothing is reported as selected, the current sheet stands in as the
                 // selection so the Selection mode always has one name.
                 if (selecteds == null || selecteds.Length < 1)
-                    selecteds = new string[] { curIdx };
+                    selecteds = new string[] { activeSheetName };
 
-                FormExcelSheets frmSheetType = new FormExcelSheets(Sheets, selecteds, curIdx);
+                FormExcelSheets frmSheetType = new FormExcelSheets(sheets, selecteds, activeSheetName);
                 frmSheetType.ExportSheetType = PEOfficeAddIn.Util.StateConfig.Instance.Excel.Sheets;
                 if (frmSheetType.ShowDialog() == DialogResult.OK)
                 {

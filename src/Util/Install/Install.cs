@@ -199,10 +199,10 @@ namespace PEOfficeAddIn.Util.Install
             var netfxRootPath = @"SOFTWARE\Microsoft\.NETFramework";
             var netfxKey = "InstallRoot";
             var regasmFile = @"regasm.exe" + (uninstall ? " /u" : "");
-            var netfxKrootFile=Registry.LocalMachine.OpenSubKey(netfxRootPath);
-            if (netfxKrootFile != null)
+            var netfxRootKey=Registry.LocalMachine.OpenSubKey(netfxRootPath);
+            if (netfxRootKey != null)
             {
-                var netfxRoot = netfxKrootFile.GetValue(netfxKey) as string;
+                var netfxRoot = netfxRootKey.GetValue(netfxKey) as string;
                 if (!string.IsNullOrEmpty(netfxRoot) && Directory.Exists(netfxRoot))
                 {
                     // Only the first framework folder that holds the regasm file is used, then the

@@ -145,13 +145,13 @@ namespace PEOfficeAddIn.Util.Mail
             {
                 var regMailtoKey = @"mailto\shell\open\command"; //system registry for mailto email client
                 var reg = Registry.ClassesRoot;
-                var _outLookreg = reg.OpenSubKey(regMailtoKey);
-                if (_outLookreg == null)
+                var mailtoReg = reg.OpenSubKey(regMailtoKey);
+                if (mailtoReg == null)
                 {
                     return "";
                 }
-                var value = _outLookreg.GetValue("");
-                _outLookreg.Close();
+                var value = mailtoReg.GetValue("");
+                mailtoReg.Close();
                 if (value != null && !string.IsNullOrEmpty(value.ToString()))
                 {
                     // Keeps the quoted program, or else the text before the first space, so

@@ -31,7 +31,7 @@ namespace PEOfficeAddIn.Util.Process
         /// Ends only Office processes started by COM automation, recognised by a command line
         /// ending in "/automation -embedding"; instances the user opened are kept.
         /// </summary>
-        public static void FindAndKillAutoExcelProcess()
+        public static void FindAndKillAutoOfficeProcess()
         {
             System.Diagnostics.Process[] AllProccesses = System.Diagnostics.Process.GetProcesses();
             try
