@@ -119,7 +119,7 @@ namespace PEOfficeAddIn.UI
             // Localized labels from MultiLangs are concatenated into the XML unescaped, so a
             // translation that contains a double quote or an angle bracket would make the markup
             // invalid.
-            var customUiStr = (_appType == AppType.Others) ? "" :
+            return (_appType == AppType.Others) ? "" :
                 "<?xml version=\"1.0\" encoding=\"utf-8\" ?>" +
                 "<customUI xmlns=\"http://schemas.microsoft.com/office/2006/01/customui\">" +
                 "<ribbon>" +
@@ -152,8 +152,6 @@ namespace PEOfficeAddIn.UI
                               " getPressed=\"Checkbox_getPressed\"  screentip=\"" + MultiLangs.Instance.CheckBoxCreateBookmark + "\"" +
                               " supertip=\"" + MultiLangs.Instance.CheckBoxCreateBookmarkTip + "\" onAction=\"Checkbox_onAction\" />" : "") +
                 "</group ></tab></tabs></ribbon></customUI>";
-
-            return customUiStr;
         }
 
         public static IPictureDisp ButtonImage(IRibbonControl control)
@@ -473,7 +471,7 @@ namespace PEOfficeAddIn.UI
                 var dirName = System.IO.Path.GetDirectoryName(fileName);
                 if (!string.IsNullOrEmpty(pureFileName))
                 {
-                    dialog.FileName = System.IO.Path.ChangeExtension(pureFileName, PdfExt); ;
+                    dialog.FileName = System.IO.Path.ChangeExtension(pureFileName, PdfExt);
                 }
                 // An unsaved document has no folder in FullName, so InitialDirectory is left unset
                 // and RestoreDirectory decides where the dialog starts.

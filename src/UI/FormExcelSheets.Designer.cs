@@ -109,8 +109,7 @@ namespace PEOfficeAddIn.UI
                 }
             }
             get{
-                Util.SheetType result = (rbnWorkbook.Checked ? Util.SheetType.Workbook : rbnSelection.Checked ? Util.SheetType.Selection : Util.SheetType.Sheets);
-                return result;
+                return (rbnWorkbook.Checked ? Util.SheetType.Workbook : rbnSelection.Checked ? Util.SheetType.Selection : Util.SheetType.Sheets);
             }
         }
         public static void Test(){

@@ -82,8 +82,6 @@ namespace PEOfficeAddIn.UI
                     CustomUI.MsgShow(MessageType.blankDoc);
                     return false;
                 }
-                string oldName = workbook.FullName;
-
                 // 当前表索引
                 var activeSheet = (workbook.Application.ActiveSheet as Worksheet) ?? (workbook.Sheets[1] as Worksheet);
                 if (activeSheet == null) { return false; }

@@ -18,9 +18,7 @@ namespace PEOfficeAddIn.Util.Process
             //mobj是一个搜索到的对象
             foreach (ManagementObject mobj in searcher.Get())
             {
-                //类型转换
-                ManagementObject informaitonSet = (ManagementObject)mobj;
-                System.Console.WriteLine(informaitonSet.ToString());
+                System.Console.WriteLine(mobj.ToString());
             }
             // Blocks until a console line is read.
             System.Console.ReadLine();
