@@ -159,7 +159,7 @@ namespace PEOfficeAddIn.Util.Install
                     // straight into OfficeVersion; other values give Unknow.
                     if (Int32.TryParse(ver.Replace(match, ""), out value) && value != 0)
                     {
-                        if (value >= 12 && value <= 16)
+                        if (value >= (int)OfficeVersion.Office2007 && value <= (int)OfficeVersion.Office2016)
                         {
                             return (OfficeVersion)value;
                         }

@@ -182,8 +182,8 @@ namespace PEOfficeAddIn.Util.Install.Langs
                 Dictionary<string, MultiLangItem> dict = XmlParse(out curMultiLang);
 
                 // Enum.TryParse also accepts numeric text, so a Lang attribute such as "99" parses
-                // to an undefined value. Anything outside 0 to 12 falls back to DEFAULT.
-                if ((int)curMultiLang < 0 || (int)curMultiLang > 12)
+                // to an undefined value. Anything outside DEFAULT to SYSTEM falls back to DEFAULT.
+                if (curMultiLang < MultiLangType.DEFAULT || curMultiLang > MultiLangType.SYSTEM)
                     curMultiLang = MultiLangType.DEFAULT;
 
                 // SYSTEM is resolved to a concrete language only after the range check, and only
