@@ -272,11 +272,11 @@ namespace PEOfficeAddIn.Util.Install
             {
                 // Program and file are each quoted so paths with spaces stay single arguments.
                 var cmd = "\"" + program + "\"" + "  " + "\"" + file + "\"";
-                const uint wMsgId = 0x00000000;
+                const uint SW_HIDE = 0x00000000;
 
                 // A show value of 0 hides the window, and WinExec does not wait for regasm to
                 // finish.
-                WinExec(cmd, wMsgId);
+                WinExec(cmd, SW_HIDE);
             }
             catch (Exception)
             {

@@ -25,8 +25,8 @@ namespace PEOfficeAddIn.Util.Install
         }
         private static OsVersion Os() {
             var os = Environment.OSVersion;
-            var pid = os.Platform;
-            switch (pid)
+            var platform = os.Platform;
+            switch (platform)
             {
                 case PlatformID.Win32NT://windows
                     // Ranges are half-open on Version: 5.1 up to 5.2 gives WinXp, 6.0 and 6.1 give

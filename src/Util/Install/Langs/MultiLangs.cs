@@ -304,8 +304,8 @@ namespace PEOfficeAddIn.Util.Install.Langs
             // The language is chosen by matching the enum name to a MultiLangItem property name,
             // for example a value named ENG maps to the property ENG. Any enum value without such
             // a property leaves everything in English.
-            var myLangs = pInfos.Find(o => o.Name == curMultiLang.ToString());
-            if (myLangs == null)
+            var langProperty = pInfos.Find(o => o.Name == curMultiLang.ToString());
+            if (langProperty == null)
                 return;
 
 
@@ -315,11 +315,11 @@ namespace PEOfficeAddIn.Util.Install.Langs
                 // "TabPage" must be the element name in the XML.
                 if (!dict.ContainsKey(fInfo.Name))
                     continue;
-                MultiLangItem temp = dict[fInfo.Name];
-                if (temp == null)
+                MultiLangItem item = dict[fInfo.Name];
+                if (item == null)
                     continue;
 
-                var val = myLangs.GetValue(temp, null);
+                var val = langProperty.GetValue(item, null);
 
                 // An empty translation keeps the English text instead of blanking the label.
                 if (val == null || string.IsNullOrEmpty(val.ToString()))

@@ -23,10 +23,10 @@ namespace PEOfficeAddIn.Util.Install.Langs.Helper
             string strExcel = "select * from [sheet1$]";
             // The adapter gets the connection string rather than conn, so Fill opens and closes a
             // connection of its own.
-            OleDbDataAdapter myCommand = new OleDbDataAdapter(strExcel, connstring);
+            OleDbDataAdapter adapter = new OleDbDataAdapter(strExcel, connstring);
             DataSet ds = new DataSet();
             // Rows land in a table named "table1" inside the returned DataSet.
-            myCommand.Fill(ds, "table1");
+            adapter.Fill(ds, "table1");
             conn.Close();
             return ds;
         }
@@ -46,9 +46,9 @@ namespace PEOfficeAddIn.Util.Install.Langs.Helper
             conn.Open();
             // The adapter is bound to the open connection so that the command builder can derive
             // the insert command from this select.
-            OleDbDataAdapter myCommand = new OleDbDataAdapter(strExcel, conn);
+            OleDbDataAdapter adapter = new OleDbDataAdapter(strExcel, conn);
             //使用CommandBuild，更改填充sheet，要求命令对象属性必须每个单元格都能插入值
-            OleDbCommandBuilder builder = new OleDbCommandBuilder(myCommand);
+            OleDbCommandBuilder builder = new OleDbCommandBuilder(adapter);
             // Brackets keep sheet column names that contain spaces or symbols valid in the
             // generated SQL.
             builder.QuotePrefix = "[";//获取或设置一个字符串值，该值指出用于将与数据源一起使用的变量名、存储过程名和其他标记括起来的起始字符
@@ -56,7 +56,7 @@ namespace PEOfficeAddIn.Util.Install.Langs.Helper
             DataSet ds = new DataSet();
             // Filling first loads the sheet's current rows and schema. New rows are then appended
             // after them, so existing rows are kept.
-            myCommand.Fill(ds, "Table1");
+            adapter.Fill(ds, "Table1");
             // Only the first table of oldds is copied, one new row for each source row.
             for (int i = 0; i < oldds.Tables[0].Rows.Count; i++)
             {
@@ -71,7 +71,7 @@ namespace PEOfficeAddIn.Util.Install.Langs.Helper
             }
             // Only rows in the Added state are written, so each copied row becomes an INSERT into
             // the sheet.
-            myCommand.Update(ds, "Table1");
+            adapter.Update(ds, "Table1");
             conn.Close();
 
         }

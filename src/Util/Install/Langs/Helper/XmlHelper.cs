@@ -34,13 +34,13 @@ namespace PEOfficeAddIn.Util.Install.Langs.Helper
                 {
                     return;
                 }
-                foreach (XmlNode item in root.ChildNodes)
+                foreach (XmlNode group in root.ChildNodes)
                 {
                     // Expects a two-level layout: root, then groups, then items whose children are
                     // the per-language nodes including ENG.
-                    foreach (XmlNode item1 in item.ChildNodes)
+                    foreach (XmlNode item in group.ChildNodes)
                     {
-                        var xmlNodeEng = item1.SelectSingleNode("ENG");
+                        var xmlNodeEng = item.SelectSingleNode("ENG");
                         if (xmlNodeEng != null && !String.IsNullOrEmpty(xmlNodeEng.InnerText))
                         {
                             bool isFind = false;
@@ -50,7 +50,7 @@ namespace PEOfficeAddIn.Util.Install.Langs.Helper
                                 // the last matching row wins.
                                 if (row[0].ToString().ToLower() == xmlNodeEng.InnerText.ToLower())
                                 {
-                                    var collection = item1.ChildNodes;
+                                    var collection = item.ChildNodes;
                                     // Children are paired with row columns by position, so the
                                     // table's column order must match the child node order.
                                     for (int i = 0; i < collection.Count; i++)
@@ -75,7 +75,7 @@ namespace PEOfficeAddIn.Util.Install.Langs.Helper
                             // overwriting earlier translations.
                             if (!isFind)
                             {
-                                var collection = item1.ChildNodes;
+                                var collection = item.ChildNodes;
                                 for (int i = 0; i < collection.Count; i++)
                                 {
                                     collection[i].InnerText = xmlNodeEng.InnerText;
