@@ -74,7 +74,7 @@ namespace PEOfficeAddIn.Tests
 
         public static string Write(string folder, string name, params string[] lines)
         {
-            var path = Path.Combine(folder, name);
+            var path = Path.Combine(Directory.CreateDirectory(folder).FullName, name);
             File.WriteAllLines(path, lines);
             return path;
         }
@@ -166,7 +166,6 @@ namespace PEOfficeAddIn.Tests
         /// </summary>
         public static string Script(string folder, string name)
         {
-            Directory.CreateDirectory(folder);
             var script = Write(folder, name, "#!/bin/sh", "echo \"$@\" > \"" + Path.Combine(folder, name + ".log") + "\"");
             var chmod = System.Diagnostics.Process.Start("chmod", "+x \"" + script + "\"");
             chmod.WaitForExit();

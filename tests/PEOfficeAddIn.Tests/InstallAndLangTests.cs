@@ -40,7 +40,7 @@ namespace PEOfficeAddIn.Tests
         public void PdfAppAndSetupPathsComeFromTheRegisteredOpenCommandWhileTheFileExists()
         {
             var folder = Path.Combine(Path.GetTempPath(), "peofficeaddin-" + Guid.NewGuid().ToString("n"));
-            var app = Host.Write(Directory.CreateDirectory(folder).FullName, "editor.exe");
+            var app = Host.Write(folder, "editor.exe");
             // The editor's document type is named by its maker, the second part of the add-in's own key.
             var documentType = Host.EditorKey.Split('\\')[1] + "PDF.Document";
             using (var key = Registry.ClassesRoot.CreateSubKey(documentType + @"\shell\open\command"))
